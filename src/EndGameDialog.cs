@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class EndGameDialog : PopUpDialog
+{
+    public void EndGame()
+    {
+        CloseDialog();
+        Application.Quit();
+    }
+}
