@@ -9,6 +9,9 @@ public class LoadingController : MonoBehaviour
     [SerializeField]
     private GameObject m_Analytics;
 
+    [SerializeField]
+    private string m_BalanceServer = "http://203.0.113.10";
+
 
     private void Awake()
     {
@@ -32,9 +35,9 @@ public class LoadingController : MonoBehaviour
             SceneManager.LoadScene("StartScene");
         var doGet = string.Empty;
         if (IsDebugBuild)
-            doGet = "http://203.0.113.10/tapgun/balance_debug.json";
+            doGet = m_BalanceServer + "/tapgun/balance_debug.json";
         else
-            doGet = "http://203.0.113.10/tapgun/balance.json";
+            doGet = m_BalanceServer + "/tapgun/balance.json";
         SingletonGameObject<RemoteDataGetter>.Instance.Get(doGet, 0,
                                                             (hasConnection, answer, requestId) =>
                                                             {

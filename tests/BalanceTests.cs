@@ -7,8 +7,8 @@ public class BalanceTests : GameTest
     [Fact]
     public void InitDataReadsTheShippedBalanceAndEnemyTexts()
     {
-        Assert.Equal(60, Balance.StartAngularSpeed);
-        Assert.Equal(2.0f, Balance.StartShotingSpeed);
+        Assert.Equal(90, Balance.StartAngularSpeed);
+        Assert.Equal(3.0f, Balance.StartShotingSpeed);
         Assert.True(Balance.NeedPiercing);
         Assert.Equal(10, Balance.Levels.Length);
         Assert.Equal(new[] { 1, 1 }, Balance.GetEnemyType(3).Division);
@@ -21,13 +21,13 @@ public class BalanceTests : GameTest
     public void InitDataPrefersTheSavedBalanceAndFallsBackWhenItIsBroken()
     {
         var shipped = Resources.Load<TextAsset>("balance").text;
-        File.WriteAllText(Balance.PathToBalance, shipped.Replace("\"StartAngularSpeed\": \"60\"", "\"StartAngularSpeed\": \"75\""));
+        File.WriteAllText(Balance.PathToBalance, shipped.Replace("\"StartAngularSpeed\": \"90\"", "\"StartAngularSpeed\": \"75\""));
         Balance.InitData();
         Assert.Equal(75, Balance.StartAngularSpeed);
 
         File.WriteAllText(Balance.PathToBalance, "{ not json");
         Balance.InitData();
-        Assert.Equal(60, Balance.StartAngularSpeed);
+        Assert.Equal(90, Balance.StartAngularSpeed);
     }
 
     [Fact]

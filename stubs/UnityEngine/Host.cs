@@ -33,6 +33,9 @@ namespace UnityEngine
         /// <summary>Every GameObject that is in a scene and not destroyed, templates too.</summary>
         public static IEnumerable<GameObject> Objects { get { return objects.Where(t => !t.destroyed).ToList(); } }
 
+        /// <summary>Active, in a scene, not a template and not destroyed.</summary>
+        public static bool IsLive(GameObject go) { return go.IsLive; }
+
         /// <summary>Marks a template (a prefab): it and its children are never awakened or updated.</summary>
         public static GameObject Prefab(GameObject template)
         {
