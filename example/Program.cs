@@ -28,10 +28,13 @@ public static class Program
             Application.Quit();
     }
 
+    /// <summary>Loads LoadingScene and runs frames until it has handed on to the first scene of the game.</summary>
     public static void Start()
     {
         UnityEngine.SceneManagement.SceneManager.LoadScene("LoadingScene");
-        Host.Frame();
+        for (int i = 0; i < 600 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "PlayScene"
+                                  && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "StartScene"; i++)
+            Host.Frame();
     }
 
     public static void Execute(string line)
@@ -111,6 +114,8 @@ public static class Program
         var gun = live.FirstOrDefault(t => t.GetComponent<Gun>() != null);
         if (gun != null)
             Console.WriteLine("  gun angle: " + gun.transform.rotation.eulerAngles.z.ToString("F0") + ", enemies: " + live.Count(t => t.GetComponent<Enemy>() != null));
+        Console.WriteLine("  images: " + string.Join(", ", live.Select(t => t.GetComponent<Image>()).Where(t => t != null)
+            .Select(t => t.name + (t.sprite == null ? string.Empty : "=" + t.sprite.name))));
         foreach (var text in live.Select(t => t.GetComponent<Text>()).Where(t => t != null && t.text != string.Empty))
             Console.WriteLine("  " + text.name + ": " + text.text);
     }

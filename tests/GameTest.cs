@@ -1,28 +1,68 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from a fresh world: no objects, no events, a new empty data folder.
+/// Each test starts from a fresh world: no objects, no events, a new empty data folder; the log is captured.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
     protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+    protected readonly StringWriter Log = new StringWriter();
+    private readonly TextWriter console = Console.Out;
 
     protected GameTest()
     {
+        Console.SetOut(Log);
         Host.Reset();
         ActionController.Clear();
         Application.persistentDataPath = DataPath;
         Application.platform = RuntimePlatform.Android;
         Balance.InitData();
+        UnityEngine.Random.InitState(1);
+    }
+
+    /// <summary>(Re)starts the game as example/ does, with nothing listening at the balance server.</summary>
+    protected void StartGame(bool debugBuild = false, string balanceServer = "http://127.0.0.1:9")
+    {
+        Host.Reset();
+        ActionController.Clear();
+        StartScreen.PrevLevel = -1;
+        Scenes.Register(debugBuild, balanceServer);
+        Program.Start();
+    }
+
+    protected static void Run(params string[] commands)
+    {
+        foreach (var command in commands)
+            Program.Execute(command);
+    }
+
+    protected static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+
+    protected static T Find<T>()
+    {
+        return Host.Objects.Where(Host.IsLive).Select(t => t.GetComponent<T>()).FirstOrDefault(t => t != null);
+    }
+
+    protected static string TextOf(string name)
+    {
+        return Host.Objects.Where(t => Host.IsLive(t) && t.name == name).Select(t => t.GetComponent<Text>().text).FirstOrDefault();
+    }
+
+    protected static bool IsOpen(string dialog)
+    {
+        return Host.Objects.Any(t => t.name == dialog + "Dialog" && t.GetComponent<Dialog>().IsOpened);
     }
 
     public void Dispose()
     {
+        Console.SetOut(console);
         Host.Reset();
         Directory.Delete(DataPath, true);
     }

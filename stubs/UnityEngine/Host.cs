@@ -25,8 +25,10 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
         public static Scene ActiveScene { get; private set; }
 
+        /// <summary>Registers a scene under its name; registering a name again replaces its build.</summary>
         public static void RegisterScene(string name, Action build)
         {
+            scenes.RemoveAll(t => t.Key == name);
             scenes.Add(new KeyValuePair<string, Action>(name, build));
         }
 
@@ -53,6 +55,7 @@ namespace UnityEngine
             routines.Clear();
             destroyQueue.Clear();
             sceneToLoad = null;
+            ActiveScene = default(Scene);
             QuitRequested = false;
             Time.time = 0;
             Input.Reset();
@@ -83,9 +86,9 @@ namespace UnityEngine
                     routine.Step(frame);
             routines.RemoveAll(t => t.done);
             Physics2D.Step(objects.Where(t => t.IsLive).ToList());
-            flushDestroyed();
             if (sceneToLoad != null)
                 loadNow();
+            flushDestroyed();
             Input.EndFrame();
         }
 

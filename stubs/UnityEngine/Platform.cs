@@ -150,7 +150,7 @@ namespace UnityEngine
         public static void LogException(Exception exception) { Console.Out.WriteLine("Exception: " + exception); }
     }
 
-    /// <summary>A real HTTP GET, running while coroutines wait on it.</summary>
+    /// <summary>A real HTTP GET. The frames run faster than real time, so the answer is waited for at once.</summary>
     public class WWW
     {
         private readonly Task<string> request;
@@ -166,6 +166,7 @@ namespace UnityEngine
                     return await response.Content.ReadAsStringAsync();
                 }
             });
+            ((IAsyncResult)request).AsyncWaitHandle.WaitOne();
         }
 
         public bool isDone { get { return request.IsCompleted; } }
