@@ -50,6 +50,7 @@ public class GameController : MonoBehaviour
         InitGun();
         LoadLevel(PlayerData.LevelNumber);
         rateUs();
+        ActionController.StartGame();
     }
 
     private bool rateUs()
