@@ -35,12 +35,54 @@ public abstract class GameTest : IDisposable
         StartScreen.PrevLevel = -1;
         Scenes.Register(debugBuild, balanceServer);
         Program.Start();
+        Host.Frame();
     }
 
     protected static void Run(params string[] commands)
     {
         foreach (var command in commands)
             Program.Execute(command);
+    }
+
+    /// <summary>Plays a new game at a level, past the first-visit dialogs unless asked for.</summary>
+    protected void Play(int level, bool tutorial = false, params int[] openEnemies)
+    {
+        PlayerData.LevelNumber = level;
+        PlayerData.NeedTutorial = tutorial;
+        PlayerData.NeedRateUs = false;
+        foreach (var type in openEnemies)
+            PlayerData.AddToOpenEnemies(type);
+        StartGame();
+        if (Scene == "StartScene")
+            Run("press Play", "wait 0.05");
+    }
+
+    /// <summary>Saves a balance.json, made from the shipped one, in the data folder, where the game prefers it.</summary>
+    protected static void SaveBalance(string from, string to)
+    {
+        var shipped = Resources.Load<TextAsset>("balance").text;
+        Assert.Contains(from, shipped);
+        File.WriteAllText(Balance.PathToBalance, shipped.Replace(from, to));
+        Balance.InitData();
+    }
+
+    /// <summary>How far the gun turns in some seconds, in degrees, positive anticlockwise.</summary>
+    protected static float GunTurn(float seconds)
+    {
+        var gun = Find<Gun>().transform;
+        var before = gun.rotation.eulerAngles.z;
+        Host.RunFor(seconds);
+        return (gun.rotation.eulerAngles.z - before + 540) % 360 - 180;
+    }
+
+    protected static bool IsActive(string name)
+    {
+        return Host.Objects.Any(t => Host.IsLive(t) && t.name == name);
+    }
+
+    protected static string[] Texts(string name)
+    {
+        return Host.Objects.Where(t => Host.IsLive(t) && t.name == name).Select(t => t.GetComponent<Text>().text).ToArray();
     }
 
     protected static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }

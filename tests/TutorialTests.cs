@@ -3,14 +3,6 @@ using Xunit;
 
 public class TutorialTests : GameTest
 {
-    private static float gunTurn(float seconds)
-    {
-        var gun = Find<Gun>().transform;
-        var before = gun.rotation.eulerAngles.z;
-        Host.RunFor(seconds);
-        return Mathf.Clamp((gun.rotation.eulerAngles.z - before + 540) % 360 - 180, -180, 180);
-    }
-
     [Fact]
     public void TheHandTapsThenTheFirstTapBringsTheHoldDialogAndTheFirstHoldEndsIt()
     {
@@ -18,9 +10,9 @@ public class TutorialTests : GameTest
         Run("wait 0.5");
         Assert.True(IsOpen("TutorialTap"));
         Run("press Ok", "press Close");
-        Assert.True(gunTurn(0.3f) < 0);
+        Assert.True(GunTurn(0.3f) < 0);
         Host.RunFor(0.7f);
-        Assert.True(gunTurn(0.3f) > 0);
+        Assert.True(GunTurn(0.3f) > 0);
 
         Run("tap");
         Assert.True(IsOpen("TutorialHold"));
@@ -33,7 +25,6 @@ public class TutorialTests : GameTest
     public void LoadingPlaySceneLogsTheGameStart()
     {
         StartGame();
-        Host.Frame();
         Assert.Contains("[Analytics] event Start / Game", Log.ToString());
     }
 }
