@@ -57,6 +57,14 @@ public abstract class GameTest : IDisposable
             Run("press Play", "wait 0.05");
     }
 
+    /// <summary>Runs frames until the condition holds, for at most some seconds; tells whether it held.</summary>
+    protected static bool RunUntil(Func<bool> condition, float seconds = 60)
+    {
+        for (float t = 0; t < seconds && !condition(); t += Host.TimeStep)
+            Host.Frame();
+        return condition();
+    }
+
     /// <summary>Saves a balance.json, made from the shipped one, in the data folder, where the game prefers it.</summary>
     protected static void SaveBalance(string from, string to)
     {
