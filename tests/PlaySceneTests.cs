@@ -138,6 +138,12 @@ public class PlaySceneTests : GameTest
         Run("press Lose", "wait 0.5");
         Assert.Equal("StartScene", Scene);
         Assert.Equal(1, PlayerData.LevelNumber);
+
+        PlayerData.Stars = 50;
+        Play(2);
+        Assert.True(RunUntil(() => IsOpen("Proceed")));
+        Run("press EndGame");
+        Assert.Equal("Upgrade your gun in the menu", TextOf("Hint"));
     }
 
     [Fact]
@@ -184,11 +190,13 @@ public class PlaySceneTests : GameTest
         Assert.False(IsActive("OpenDebug"));
 
         StartGame(true);
-        Host.Frame();
+        Assert.Contains("[Analytics] session stopped", Log.ToString());
+        Assert.DoesNotContain("[Analytics] event Start / Game", Log.ToString().Split("session stopped")[1]);
         Run("press OpenDebug", "wait 0.1");
         Assert.Equal("1", TextOf("ConfigVersion"));
-        Run("press +");
+        Run("press +", "press >");
         Assert.Equal(2, PlayerData.GunAngularSpeed);
+        Assert.Equal("1. LUT1", Texts("RowText").Last());
         Run("press ClearSavedData");
         Assert.Equal("LoadingScene", Scene);
         Assert.False(PlayerPrefs.HasKey("GunAngularSpeed"));
