@@ -39,15 +39,19 @@ public class StartSceneTests : GameTest
         Assert.Equal(new[] { "6", "7", "8", "9", "10" }, levelNumbers());
         Assert.True(IsActive("Level1ImageCurrent") && !IsActive("Level5ImageDone"));
 
-        PlayerData.LevelNumber = 8;
+        PlayerData.LevelNumber = 7;
         SceneController.LoadScene("StartScene");
         Host.RunFor(0.1f);
+        Assert.True(IsActive("Level1ImageCurrent") && !IsActive("Level2ImageCurrent"));
+        Host.RunFor(3);
+        Assert.True(IsActive("Level1ImageDone") && IsActive("Level2ImageCurrent"));
+
         PlayerData.LevelNumber = 6;
         SceneController.LoadScene("StartScene");
         Host.RunFor(0.1f);
-        Assert.True(IsActive("Level3ImageCurrent") && IsActive("Level2ImageDone"));
+        Assert.True(IsActive("Level2ImageCurrent") && IsActive("Level1ImageDone"));
         Host.RunFor(3);
-        Assert.True(IsActive("Level1ImageCurrent") && !IsActive("Level3ImageCurrent"));
+        Assert.True(IsActive("Level1ImageCurrent") && !IsActive("Level2ImageCurrent"));
         Assert.False(IsActive("Level1ImageDone") || IsActive("Level2ImageDone"));
     }
 
