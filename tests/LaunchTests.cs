@@ -33,7 +33,7 @@ public class LaunchTests : GameTest
         listener.Prefixes.Add("http://127.0.0.1:18932/");
         listener.Start();
         string asked = null;
-        var serve = Task.Run(() =>
+        Task.Run(() =>
         {
             var context = listener.GetContext();
             asked = context.Request.Url.AbsolutePath;
@@ -43,7 +43,6 @@ public class LaunchTests : GameTest
         });
         StartGame(true, "http://127.0.0.1:18932");
         Host.RunFor(0.5f);
-        serve.Wait(5000);
         listener.Stop();
 
         Assert.Equal("/tapgun/balance_debug.json", asked);
