@@ -72,10 +72,10 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = TimeStep;
             Time.time += TimeStep;
-            foreach (var behaviour in liveBehaviours().Where(t => !t.started).ToList())
+            foreach (var behaviour in liveBehaviours().Where(t => !t.started && t.enabled).ToList())
             {
                 behaviour.started = true;
-                if (behaviour.gameObject.IsLive && behaviour.enabled)
+                if (behaviour.gameObject.IsLive)
                     Send(behaviour, "Start");
             }
             foreach (var behaviour in liveBehaviours().Where(t => t.started).ToList())
