@@ -73,11 +73,11 @@ namespace UnityEngine
             Time.deltaTime = TimeStep;
             Time.time += TimeStep;
             foreach (var behaviour in liveBehaviours().Where(t => !t.started && t.enabled).ToList())
-            {
-                behaviour.started = true;
                 if (behaviour.gameObject.IsLive)
+                {
+                    behaviour.started = true;
                     Send(behaviour, "Start");
-            }
+                }
             foreach (var behaviour in liveBehaviours().Where(t => t.started).ToList())
                 if (behaviour.gameObject.IsLive && behaviour.enabled)
                     Send(behaviour, "Update");
