@@ -32,8 +32,8 @@ public static class Program
     public static void Start()
     {
         UnityEngine.SceneManagement.SceneManager.LoadScene("LoadingScene");
-        for (int i = 0; i < 600 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "PlayScene"
-                                  && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "StartScene"; i++)
+        var gameScenes = new[] { "PlayScene", "StartScene" };
+        for (int i = 0; i < 600 && !gameScenes.Contains(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name); i++)
             Host.Frame();
     }
 

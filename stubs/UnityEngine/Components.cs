@@ -74,9 +74,11 @@ namespace UnityEngine
         private static readonly HashSet<int> ignoredLayers = new HashSet<int>();
         private static readonly HashSet<Tuple<Collider2D, Collider2D>> contacts = new HashSet<Tuple<Collider2D, Collider2D>>();
 
+        private static int pair(int layer1, int layer2) { return Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2); }
+
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
-            int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
+            int key = pair(layer1, layer2);
             if (ignore)
                 ignoredLayers.Add(key);
             else
@@ -95,8 +97,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     CircleCollider2D a = colliders[i], b = colliders[j];
-                    int key = Math.Min(a.gameObject.layer, b.gameObject.layer) * 32 + Math.Max(a.gameObject.layer, b.gameObject.layer);
-                    if (!ignoredLayers.Contains(key) && ((Vector2)(a.transform.position - b.transform.position)).magnitude < radius(a) + radius(b))
+                    if (!ignoredLayers.Contains(pair(a.gameObject.layer, b.gameObject.layer)) && ((Vector2)(a.transform.position - b.transform.position)).magnitude < radius(a) + radius(b))
                         now.Add(Tuple.Create<Collider2D, Collider2D>(a, b));
                 }
             var begun = now.Where(t => !contacts.Contains(t)).ToList();
