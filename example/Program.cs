@@ -16,8 +16,8 @@ public static class Program
     public static void Main()
     {
         Application.persistentDataPath = Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? "data");
-        Application.identifier = "com.example.tapgun";
-        Application.productName = "Tap gun";
+        Application.identifier = "com.example.arcadegame";
+        Application.productName = "Arcade game";
         Scenes.Register(Environment.GetEnvironmentVariable("GAME_DEBUG_BUILD") == "1",
                         Environment.GetEnvironmentVariable("GAME_BALANCE_SERVER") ?? "http://127.0.0.1:8080");
         Start();
