@@ -69,8 +69,8 @@ public class Enemy : MonoBehaviour
 
     public void Go(Vector3 target)
     {
-        this.target = target;
         target.z = transform.position.z;
+        this.target = target;
         float time = (transform.position - target).magnitude / Type.Speed;
         sequence = DOTween.Sequence();
         sequence.Append(DOTween.To(() => transform.position, x => transform.position = x, target, time).SetEase(Ease.Linear));

@@ -25,7 +25,7 @@ public class EnemyAnimation : MonoBehaviour
         m_SpriteRenderer.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
         while (true)
         {
-            if (wound)
+            while (wound)
                 yield return null;
 
             m_SpriteRenderer.sprite = m_IdleSprites[index];

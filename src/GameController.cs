@@ -37,7 +37,7 @@ public class GameController : MonoBehaviour
     private void Update()
     {
         if (Application.platform == RuntimePlatform.Android
-             && !isDied && !IsPause && Input.GetKey(KeyCode.Escape))
+             && !isDied && !IsPause && Input.GetKeyDown(KeyCode.Escape))
         {
             if (PlayerData.LevelNumber != 0)
                 Pause();

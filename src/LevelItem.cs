@@ -68,8 +68,6 @@ public class LevelItem : MonoBehaviour
             }
             else
             {
-                m_Arrow.gameObject.SetActive(false);
-                m_ImageDone.gameObject.SetActive(false);
                 m_ImageDone.color = new Color(1, 1, 1, 1f);
                 m_Arrow.color = new Color(1, 1, 1, 1f);
                 var sequence = DOTween.Sequence();

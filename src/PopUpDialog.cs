@@ -21,7 +21,7 @@ public class PopUpDialog : Dialog
         sequence.Append(DOTween.To(() => m_CanvasGroup.alpha,
             x => m_CanvasGroup.alpha = x, 1, 0.5f));
         sequence.Join(DOTween.To(() => m_Dialog.localPosition,
-            x => m_Dialog.localPosition = x, new Vector3(0, SHIFT, 0), 0.5f));
+            x => m_Dialog.localPosition = x, Vector3.zero, 0.5f));
     }
 
     protected override void closeDialogAnimation()

@@ -23,5 +23,6 @@ public class RemoteDataGetter : SingletonGameObject<RemoteDataGetter>
         {
             answerResiver(false, string.Empty, requestId);
         }
+        www.Dispose();
     }
 }

@@ -81,7 +81,7 @@ public class StartScreen: MonoBehaviour
     private void Update()
     {
         // The Android back button is reported as KeyCode.Escape.
-        if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+        if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
         {
 			Dialog.OpenDialog("EndGame");
         }

@@ -132,8 +132,9 @@ public class StartSceneTests : GameTest
     {
         PlayerData.LevelNumber = 2;
         StartGame();
-        Run("back");
+        Run("back", "wait 1");
         Assert.True(IsOpen("EndGame"));
+        Assert.Equal(Vector3.zero, Host.Objects.First(t => t.name == "Panel" && t.transform.parent.name == "EndGameDialog").transform.localPosition);
         Run("press EndGame");
         Assert.True(Host.QuitRequested);
     }

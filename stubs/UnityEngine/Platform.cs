@@ -49,7 +49,7 @@ namespace UnityEngine
     public static class Input
     {
         private static bool mouse, previousMouse;
-        private static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), previousKeys = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; set; }
 
@@ -57,6 +57,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouse && !previousMouse; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && !mouse && previousMouse; }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !previousKeys.Contains(key); }
 
         /// <summary>The host presses or releases the mouse button (a touch on the phone).</summary>
         public static void SetMouseButton(bool pressed) { mouse = pressed; }
@@ -69,12 +70,18 @@ namespace UnityEngine
                 keys.Remove(key);
         }
 
-        internal static void EndFrame() { previousMouse = mouse; }
+        internal static void EndFrame()
+        {
+            previousMouse = mouse;
+            previousKeys.Clear();
+            previousKeys.UnionWith(keys);
+        }
 
         internal static void Reset()
         {
             mouse = previousMouse = false;
             keys.Clear();
+            previousKeys.Clear();
         }
     }
 
@@ -151,7 +158,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET. The frames run faster than real time, so the answer is waited for at once.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         private readonly Task<string> request;
 
@@ -177,6 +184,8 @@ namespace UnityEngine
         }
 
         public string text { get { return request.IsCompletedSuccessfully ? request.Result : string.Empty; } }
+
+        public void Dispose() { request.Dispose(); }
     }
 
     /// <summary>The phone's Java side: an object keeps what it is given, and an activity prints the intent it starts.</summary>
