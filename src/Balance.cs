@@ -133,9 +133,9 @@ public static class Balance
         EnemiesSpeedCategories = JsonMapper.ToObject<float[]>(jsonData["EnemiesSpeedCategories"].ToJson());
 
         EnemiesTypes = JsonMapper.ToObject<EnemyType[]>(jsonData["EnemiesTypes"].ToJson());
-        foreach (var tempEnemyType in EnemiesTypes)
+        foreach (var enemyType in EnemiesTypes)
         {
-            tempEnemyType.TextInfo = JsonMapper.ToObject<EnemyTypeTextInfo>(LocalizationManager.GetTranslation("enemy" + tempEnemyType.Id));
+            enemyType.TextInfo = JsonMapper.ToObject<EnemyTypeTextInfo>(LocalizationManager.GetTranslation("enemy" + enemyType.Id));
         }
         EnemiesPhrases = LocalizationManager.GetTranslation("enemiesPhrases").Split(';');
         EnemiesDeathPhrases = LocalizationManager.GetTranslation("enemiesDeathPhrases").Split(';');

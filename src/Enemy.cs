@@ -16,13 +16,13 @@ public class Enemy : MonoBehaviour
     private Sequence sequence;
 
     private float maxHealth;
-    private float currenHealth;
+    private float currentHealth;
 
     private Vector3 target;
 
     private Action<Enemy> onHPChanged;
     private Action<Enemy> onDie;
-    private Action<Enemy> onDevide;
+    private Action<Enemy> onDivide;
     private Action<Enemy> onGunCollision;
 
     public void Create(EnemyType type, ProgressBar healthBar)
@@ -41,7 +41,7 @@ public class Enemy : MonoBehaviour
         float maxHealth,
         Action<Enemy> onHPChanged, 
         Action<Enemy> onDie,
-        Action<Enemy> onDevide,
+        Action<Enemy> onDivide,
         Action<Enemy> onGunCollision)
     {
         transform.position = position;
@@ -50,11 +50,11 @@ public class Enemy : MonoBehaviour
         this.maxHealth = maxHealth;
         this.onHPChanged = onHPChanged;
         this.onDie = onDie;
-        this.onDevide = onDevide;
+        this.onDivide = onDivide;
         this.onGunCollision = onGunCollision;
 
         NeedPhrase = true;
-        currenHealth = maxHealth;
+        currentHealth = maxHealth;
         healthBar.gameObject.SetActive(true);
         healthBar.ChangeProgress(1.0f);
 
@@ -123,15 +123,15 @@ public class Enemy : MonoBehaviour
         Bullet bullet = collision.gameObject.GetComponent<Bullet>();
         if (bullet != null)
         {
-            currenHealth -= bullet.Damage;
-            if (currenHealth <= 0.01)
+            currentHealth -= bullet.Damage;
+            if (currentHealth <= 0.01)
             {
                 collider.enabled = false;
                 if (Type.Division != null && Type.Division.Length > 0)
                 {
                     sequence.Kill();
                     ObjectsPool.Instance.ReturnToPool(this);
-                    onDevide.Invoke(this);
+                    onDivide.Invoke(this);
                 }
                     
                 else
@@ -152,7 +152,7 @@ public class Enemy : MonoBehaviour
                     sequence.Append(DOTween.To(() => transform.position, x => transform.position = x, target, time).SetEase(Ease.Linear));
                 }
 
-                healthBar.ChangeProgress(currenHealth / maxHealth);
+                healthBar.ChangeProgress(currentHealth / maxHealth);
                 onHPChanged.Invoke(this);
                 animation.StartWoundAnimation();
             }

@@ -295,18 +295,18 @@ public class GameController : MonoBehaviour
         stars += starsPlus;
         deadEnemies++;
         PlayerData.DeadEnemies++;
-        var posotion = m_Camera.WorldToScreenPoint(enemy.transform.position);
-        PopUpText.Instance.Show("+" + starsPlus, 80, posotion, 1);
+        var position = m_Camera.WorldToScreenPoint(enemy.transform.position);
+        PopUpText.Instance.Show("+" + starsPlus, 80, position, 1);
         if (Balance.NeedPhrases && Random.Range(0, 2) == 0 && enemy.NeedPhrase)
         {
             var phrases = Balance.EnemiesDeathPhrases.Select(t => t).ToList();
             phrases.AddRange(enemy.Type.TextInfo.DeathPhrases);
-            PopUpText.Instance.Show(phrases.GetRandomOrDefault(), 50, posotion, 2);
+            PopUpText.Instance.Show(phrases.GetRandomOrDefault(), 50, position, 2);
         }
         ActionController.EnemyDied(enemy.Type);
     }
 
-    private void enemyDevide(Enemy enemy)
+    private void enemyDivide(Enemy enemy)
     {
         int starsPlus = (int)(enemy.Type.Stars * Balance.GetEnemyStarsMultiplier(level.Number));
         PlayerData.Stars += starsPlus;
@@ -318,20 +318,20 @@ public class GameController : MonoBehaviour
                                 m_Camera.WorldToScreenPoint(enemy.transform.position), 1);
         if (enemy.Type.Division != null && enemy.Type.Division.Length > 0)
         {
-            int num = enemy.Type.Division.Length;
-            deadEnemies -= num;
+            int divisionCount = enemy.Type.Division.Length;
+            deadEnemies -= divisionCount;
             Vector3 dir = Quaternion.Euler(0, 0, 90) * (m_Gun.transform.position - enemy.transform.position).normalized;
             float step = 1.2f;
             float start = step;
-            if (num % 2 == 0)
+            if (divisionCount % 2 == 0)
                 start = step / 2;
             else
-                createAndRunEnemy(enemy.Type.Division[num - 1], enemy.transform.position);
-            for (int i = 0; i < num / 2 * 2; i++)
+                createAndRunEnemy(enemy.Type.Division[divisionCount - 1], enemy.transform.position);
+            for (int i = 0; i < divisionCount / 2 * 2; i++)
             {
                 int sign = i % 2 == 0 ? 1 : -1;
-                int devision = (i / 2);
-                Vector3 position = enemy.transform.position + sign * dir * (start + devision * step);
+                int pairIndex = i / 2;
+                Vector3 position = enemy.transform.position + sign * dir * (start + pairIndex * step);
                 createAndRunEnemy(enemy.Type.Division[i], position);
             }
             ActionController.EnemyDivide(enemy.Type);
@@ -353,7 +353,7 @@ public class GameController : MonoBehaviour
                        enemies.Remove(t);
                        checkWin();
                    },
-                   t => enemyDevide(t),
+                   t => enemyDivide(t),
                    t => Die());
         enemy.Go(m_Gun.transform.position);
         enemies.Add(enemy);

@@ -16,13 +16,13 @@ public class GameOverDialog : Dialog
 
     public void OnEnable()
     {
-        var coasts = new System.Collections.Generic.List<int>() {
+        var costs = new System.Collections.Generic.List<int>() {
             Balance.GetPrice("GunAngularSpeed", PlayerData.GunAngularSpeed - 1),
             Balance.GetPrice("ShotingSpeed", PlayerData.ShotingSpeed - 1),
             Balance.GetPrice("BulletSpeed", PlayerData.BulletSpeed - 1),
             Balance.GetPrice("Damage", PlayerData.Damage - 1),
             Balance.GetPrice("BulletsInShot", PlayerData.BulletsInShot - 1) };
-        if (coasts.Any(t => t <= PlayerData.Stars))
+        if (costs.Any(t => t <= PlayerData.Stars))
         {
             m_Info.text = LocalizationManager.GetTranslation("gameOverHintUpgrade");
             m_Image.sprite = m_Up;

@@ -12,7 +12,7 @@ public class Gun : MonoBehaviour
     private const float bulletSpeedStep = 2.0f;
 
     private const float bulletStepInShot = 0.3f;
-    private const float bulletEngleStepInShot = 10.0f;
+    private const float bulletAngleStepInShot = 10.0f;
 
     private int angularSpeed = 0;              //degrees in second
     private float shotingSpeed = 0;            // shot in second
@@ -26,12 +26,12 @@ public class Gun : MonoBehaviour
 
     void Start()
     {
-        InputController.Action_Input += (InputInfo inputInfo) => {   // usial click
+        InputController.Action_Input += (InputInfo inputInfo) => {   // usual click
             if (inputInfo.Type == InputType.Click)
             {
                 if ((inputInfo.MouseInputsInfo[1].Time - inputInfo.MouseInputsInfo[0].Time).TotalSeconds < 0.3)
                 {
-                    ChangeDirecton();
+                    ChangeDirection();
                 }
             }
         };
@@ -39,7 +39,7 @@ public class Gun : MonoBehaviour
         InputController.Action_Input += (InputInfo inputInfo) => {
             if (inputInfo.Type == InputType.DoubleClick)
             {
-                ChangeDirecton();
+                ChangeDirection();
             }
         };
     }
@@ -71,7 +71,7 @@ public class Gun : MonoBehaviour
         pauseRotation = pause;
     }
 
-    public void ChangeDirecton()
+    public void ChangeDirection()
     {
         rotateDirection *= -1;
     }
@@ -111,7 +111,7 @@ public class Gun : MonoBehaviour
 
     private void shot()
     {
-        float shift = bulletEngleStepInShot;
+        float shift = bulletAngleStepInShot;
         float bulletShift = bulletStepInShot;
 
         if (bulletsInShot % 2 == 0)
@@ -130,7 +130,7 @@ public class Gun : MonoBehaviour
             int factorBullet = i % 2 == 0 ? 1 : -1;
             int factor = i / 2;
             Vector3 position = m_BulletPosition.position + factorBullet * transform.up * (bulletShift + factor * bulletStepInShot);
-            Vector3 direction = Quaternion.Euler(0, 0, factorBullet * (shift + factor * bulletEngleStepInShot)) * transform.right;
+            Vector3 direction = Quaternion.Euler(0, 0, factorBullet * (shift + factor * bulletAngleStepInShot)) * transform.right;
             Bullet bullet = createBullet(position);
             bullet.Shot(direction);
         }

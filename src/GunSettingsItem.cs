@@ -46,7 +46,7 @@ public class GunSettingsItem : MonoBehaviour
             m_DownImage.sprite = m_ImageDown;
         }
 
-        var needMoney = getter() > 9;
+        var isMaxValue = getter() > 9;
 
         m_UP.onClick.RemoveAllListeners();
 
@@ -55,7 +55,7 @@ public class GunSettingsItem : MonoBehaviour
             CustomButton.Action_ButtonClick.Invoke(string.Empty);
         });
 
-        if (needMoney)
+        if (isMaxValue)
         {
             m_UP.onClick.AddListener(() =>
             {

@@ -29,17 +29,17 @@ public class Hand : MonoBehaviour
         ringSequence.Append(DOTween.To(() => m_Ring.transform.localScale, t => m_Ring.transform.localScale = t, new Vector3(2.0f, 2.0f, 2.0f), 0.40f));
         ringSequence.Join(DOTween.To(() => m_Ring.color.a, x => m_Ring.SetAlpha(x), 0.0f, 0.4f));
 
-        Sequence scaleSequnece = DOTween.Sequence();
-        scaleSequnece.Append(DOTween.To(() => m_Hand.transform.localScale, x => m_Hand.transform.localScale = x, new Vector3(0.7f, 0.7f, 0.7f), 0.2f));
-        scaleSequnece.AppendInterval(0.1f);
-        scaleSequnece.AppendCallback(tapAction);
-        scaleSequnece.Append(DOTween.To(() => m_Hand.transform.localScale, x => m_Hand.transform.localScale = x, new Vector3(1.0f, 1.0f, 1.0f), 0.2f));
+        Sequence scaleSequence = DOTween.Sequence();
+        scaleSequence.Append(DOTween.To(() => m_Hand.transform.localScale, x => m_Hand.transform.localScale = x, new Vector3(0.7f, 0.7f, 0.7f), 0.2f));
+        scaleSequence.AppendInterval(0.1f);
+        scaleSequence.AppendCallback(tapAction);
+        scaleSequence.Append(DOTween.To(() => m_Hand.transform.localScale, x => m_Hand.transform.localScale = x, new Vector3(1.0f, 1.0f, 1.0f), 0.2f));
 
         tapSequence = DOTween.Sequence();
         tapSequence.Append(DOTween.To(() => transform.position, x => transform.position = x, pressingPoint, 0.6f));
         tapSequence.Join(DOTween.To(() => m_Hand.color.a, x => m_Hand.SetAlpha(x), 1.0f, 0.6f));
         tapSequence.Append(ringSequence);
-        tapSequence.Join(scaleSequnece);
+        tapSequence.Join(scaleSequence);
         tapSequence.Append(DOTween.To(() => transform.position, x => transform.position = x, startPosition, 0.3f));
         tapSequence.Join(DOTween.To(() => m_Hand.color.a, x => m_Hand.SetAlpha(x), 0.0f, 0.3f));
         tapSequence.AppendInterval(1.5f);
@@ -61,18 +61,18 @@ public class Hand : MonoBehaviour
         ringSequence.Join(DOTween.To(() => m_Ring.color.a, x => m_Ring.SetAlpha(x), 0.0f, 0.4f));
         ringSequence.SetLoops(3);
 
-        Sequence scaleSequnece = DOTween.Sequence();
-        scaleSequnece.Append(DOTween.To(() => m_Hand.transform.localScale, x => m_Hand.transform.localScale = x, new Vector3(0.7f, 0.7f, 0.7f), 0.2f));
-        scaleSequnece.AppendCallback(startHoldingAction);
-        scaleSequnece.AppendInterval(1.1f);
-        scaleSequnece.AppendCallback(endHoldingAction);
-        scaleSequnece.Append(DOTween.To(() => m_Hand.transform.localScale, x => m_Hand.transform.localScale = x, new Vector3(1.0f, 1.0f, 1.0f), 0.2f));
+        Sequence scaleSequence = DOTween.Sequence();
+        scaleSequence.Append(DOTween.To(() => m_Hand.transform.localScale, x => m_Hand.transform.localScale = x, new Vector3(0.7f, 0.7f, 0.7f), 0.2f));
+        scaleSequence.AppendCallback(startHoldingAction);
+        scaleSequence.AppendInterval(1.1f);
+        scaleSequence.AppendCallback(endHoldingAction);
+        scaleSequence.Append(DOTween.To(() => m_Hand.transform.localScale, x => m_Hand.transform.localScale = x, new Vector3(1.0f, 1.0f, 1.0f), 0.2f));
 
         tapAndHoldSequence = DOTween.Sequence();
         tapAndHoldSequence.Append(DOTween.To(() => transform.position, x => transform.position = x, pressingPoint, 0.6f));
         tapAndHoldSequence.Join(DOTween.To(() => m_Hand.color.a, x => m_Hand.SetAlpha(x), 1.0f, 0.6f));
         tapAndHoldSequence.Append(ringSequence);
-        tapAndHoldSequence.Join(scaleSequnece);
+        tapAndHoldSequence.Join(scaleSequence);
         tapAndHoldSequence.Append(DOTween.To(() => transform.position, x => transform.position = x, startPosition, 0.3f));
         tapAndHoldSequence.Join(DOTween.To(() => m_Hand.color.a, x => m_Hand.SetAlpha(x), 0.0f, 0.3f));
         tapAndHoldSequence.AppendInterval(1.5f);

@@ -13,7 +13,7 @@ public class PopUpText : MonoBehaviour
         Instance = this;
     }
 
-    public void Show(string text, int textSize, Vector2 _position, int typeIndex = 0)
+    public void Show(string text, int textSize, Vector2 position, int typeIndex = 0)
     {
         if (m_PopUpTextItems.Count <= typeIndex)
         {
@@ -22,7 +22,7 @@ public class PopUpText : MonoBehaviour
 
         GameObject popUpTextItemObject = Instantiate(m_PopUpTextItems[typeIndex], transform);
         popUpTextItemObject.SetActive(true);
-        popUpTextItemObject.transform.position = new Vector3(_position.x, _position.y, transform.position.z);
+        popUpTextItemObject.transform.position = new Vector3(position.x, position.y, transform.position.z);
         popUpTextItemObject.GetComponent<PopUpTextItem>().Show(text, textSize);
     }
 

@@ -20,16 +20,16 @@ public class PopUpTextItem : MonoBehaviour
     {
         m_Text.text = text;
 
-        Sequence PopupTextShow = DOTween.Sequence();
-        PopupTextShow.Append(DOTween.To(() => m_CanvasGroup.alpha,
+        Sequence sequence = DOTween.Sequence();
+        sequence.Append(DOTween.To(() => m_CanvasGroup.alpha,
                 x => m_CanvasGroup.alpha = x, 1, .25f));
-        PopupTextShow.AppendInterval(1f);
-        PopupTextShow.Append(DOTween.To(() => m_CanvasGroup.alpha,
+        sequence.AppendInterval(1f);
+        sequence.Append(DOTween.To(() => m_CanvasGroup.alpha,
                x => m_CanvasGroup.alpha = x, 0, .25f));
-        PopupTextShow.Insert(0, DOTween.To(() => transform.localPosition,
+        sequence.Insert(0, DOTween.To(() => transform.localPosition,
             x => transform.localPosition = x,
             new Vector3(0, 100, 0),
             1.5f).SetRelative());
-        PopupTextShow.OnComplete(() => Destroy(gameObject));
+        sequence.OnComplete(() => Destroy(gameObject));
     }
 }

@@ -4,24 +4,24 @@ using UnityEngine;
 
 public class RemoteDataGetter : SingletonGameObject<RemoteDataGetter>
 {
-    public void Get(string url, int requestId, Action<bool, string, int> answerResiver)
+    public void Get(string url, int requestId, Action<bool, string, int> answerReceiver)
     {
         WWW www = new WWW(url);
 
-        StartCoroutine(WaitForRequest(www, requestId, answerResiver));
+        StartCoroutine(WaitForRequest(www, requestId, answerReceiver));
     }
 
-    IEnumerator WaitForRequest(WWW www, int requestId, Action<bool, string, int> answerResiver)
+    IEnumerator WaitForRequest(WWW www, int requestId, Action<bool, string, int> answerReceiver)
     {
         yield return www;
 
         if ((www.error == null) || (www.error == string.Empty))
         {
-            answerResiver(true, www.text, requestId);
+            answerReceiver(true, www.text, requestId);
         }
         else
         {
-            answerResiver(false, string.Empty, requestId);
+            answerReceiver(false, string.Empty, requestId);
         }
         www.Dispose();
     }

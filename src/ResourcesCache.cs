@@ -9,7 +9,7 @@ public static class ResourcesCache
     static readonly Dictionary<string, Object> spritesCache = new Dictionary<string, Object>();
 
 
-    public static void Crear()
+    public static void Clear()
     {
         gameObjectsCache.Clear();
         spritesCache.Clear();

@@ -76,7 +76,7 @@ public class StartScreen: MonoBehaviour
     }
 
     /// <summary>
-    /// Google requarement
+    /// Google requirement
     /// </summary>
     private void Update()
     {
@@ -87,7 +87,7 @@ public class StartScreen: MonoBehaviour
         }
     }
 
-    #region UI dunctions
+    #region UI functions
 
     public void Rate()
     {
@@ -102,15 +102,15 @@ public class StartScreen: MonoBehaviour
         str = LocalizationManager.GetTranslation("shareMessage_android", true, 0, true, false, null, null);
         // "%1$s" and "%2$s" are 4-character placeholders; only the first occurrence of each is
         // replaced, by product name and package identifier.
-        int num = str.IndexOf("%1$s");
-        if (num != -1)
+        int index = str.IndexOf("%1$s");
+        if (index != -1)
         {
-            str = str.Remove(num, 4).Insert(num, Application.productName);
+            str = str.Remove(index, 4).Insert(index, Application.productName);
         }
-        num = str.IndexOf("%2$s");
-        if (num != -1)
+        index = str.IndexOf("%2$s");
+        if (index != -1)
         {
-            str = str.Remove(num, 4).Insert(num, Application.identifier);
+            str = str.Remove(index, 4).Insert(index, Application.identifier);
         }
         ShareAndroid.Share(LocalizationManager.GetTranslation("shareTitle", true, 0, true, false, null, null), str);
     }
@@ -217,10 +217,10 @@ public class StartScreen: MonoBehaviour
             // Level 1 has no earlier level to animate from.
             if (currentLevel < 2) return;
 
-            int _currentLevelIndex = ((currentLevel - 1) % 5);
+            int currentLevelIndex = ((currentLevel - 1) % 5);
             // Index 0 means a new group began, e.g. at level 6. Show group 1–5 with item 4
             // current, mark it done, then switch to the new group and make item 0 current.
-            if (_currentLevelIndex == 0)
+            if (currentLevelIndex == 0)
             {
                 redrawLevels(currentLevel - 1, false);
                 setLevelsState(4);
@@ -235,29 +235,29 @@ public class StartScreen: MonoBehaviour
                 // Draws the state before the advance. The delayed calls then mark the previous
                 // item done and the new one current.
                 setLevelsState((((currentLevel - 1) % 5) - 1));
-                this.Invoke(() => m_LevelItems[_currentLevelIndex - 1].SetDone(true, true), 0.5f);
-                this.Invoke(() => m_LevelItems[_currentLevelIndex].SetCurrent(true, true), 1.5f);
+                this.Invoke(() => m_LevelItems[currentLevelIndex - 1].SetDone(true, true), 0.5f);
+                this.Invoke(() => m_LevelItems[currentLevelIndex].SetCurrent(true, true), 1.5f);
             }
         }
         else
         {
             // Level went down: prevLevel's group is shown as it was, then undone item by item.
-            int _currentLevelIndex = ((prevLevel - 1) % 5);
+            int currentLevelIndex = ((prevLevel - 1) % 5);
             redrawLevels(prevLevel, false);
-            setLevelsState(_currentLevelIndex);
-            if (_currentLevelIndex != 0)
+            setLevelsState(currentLevelIndex);
+            if (currentLevelIndex != 0)
             {
-                this.Invoke(() => m_LevelItems[_currentLevelIndex].SetCurrent(false, true), 0.5f);
-                for (int i = _currentLevelIndex - 1; i > -1; i--)
+                this.Invoke(() => m_LevelItems[currentLevelIndex].SetCurrent(false, true), 0.5f);
+                for (int i = currentLevelIndex - 1; i > -1; i--)
                 {
                     // Copy of the loop variable, so each delayed call captures its own index and
                     // not the final one.
-                    int _t = i;
+                    int itemIndex = i;
                     // With index 3, items 2, 1 and 0 are cleared at 0.8, 1.1 and 1.4 s, and item 0
                     // becomes current at 1.7 s.
-                    this.Invoke(() => m_LevelItems[_t].SetDone(false, true), 0.5f + ((_currentLevelIndex - _t) * 0.3f));
+                    this.Invoke(() => m_LevelItems[itemIndex].SetDone(false, true), 0.5f + ((currentLevelIndex - itemIndex) * 0.3f));
                 }
-                this.Invoke(() => m_LevelItems[0].SetCurrent(true, true), 0.5f + ((_currentLevelIndex + 1) * 0.3f));
+                this.Invoke(() => m_LevelItems[0].SetCurrent(true, true), 0.5f + ((currentLevelIndex + 1) * 0.3f));
             }
         }
     }

@@ -20,7 +20,7 @@ public class Tutorial : MonoBehaviour
         InputController.Action_Input += onInput;
         ActionController.OpenTutorialDialog("TutorialTap", () =>
         {
-            m_Hand.StartTap(m_Gun.ChangeDirecton, m_Gun.transform.position);
+            m_Hand.StartTap(m_Gun.ChangeDirection, m_Gun.transform.position);
         });
     }
 

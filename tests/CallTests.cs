@@ -68,7 +68,7 @@ public class CallTests : GameTest
         Assert.NotNull(sprite);
         Assert.Same(sprite, ResourcesCache.GetSprite("cache-test"));
         Assert.Null(ResourcesCache.GetGameObject("cache-test"));
-        ResourcesCache.Crear();
+        ResourcesCache.Clear();
         Assert.Null(ResourcesCache.GetSprite("cache-test"));
     }
 

@@ -124,14 +124,14 @@ namespace DebugPanel {
                 Delimiters = new List<int>()
             };
 
-            var num = 2;
+            var rowIndex = 2;
 
             if (Balance.EnemiesTypes != null) {
                 for (var i = 0; i < Balance.EnemiesTypes.Length; i++) {
                     var enemyType = Balance.EnemiesTypes[i];
 
                     panel.EditFloatValueRows.Add(new EditValueRow<float>() {
-                        Index = num,
+                        Index = rowIndex,
                         Name = "Type" + enemyType.Id + " Size",
                         Getter = () => {
                             return enemyType.Size;
@@ -141,10 +141,10 @@ namespace DebugPanel {
                             enemyType.Size = Mathf.Clamp(enemyType.Size, 0.1F, 10F);
                         }
                     });
-                    num++;
+                    rowIndex++;
 
                     panel.EditFloatValueRows.Add(new EditValueRow<float>() {
-                        Index = num,
+                        Index = rowIndex,
                         Name = "Type" + enemyType.Id + " HP",
                         Getter = () => {
                             return enemyType.HP;
@@ -154,10 +154,10 @@ namespace DebugPanel {
                             enemyType.HP = Mathf.Clamp(enemyType.HP, 0.1F, 10F);
                         }
                     });
-                    num++;
+                    rowIndex++;
 
                     panel.EditFloatValueRows.Add(new EditValueRow<float>() {
-                        Index = num,
+                        Index = rowIndex,
                         Name = "Type" + enemyType.Id + " speed",
                         Getter = () => {
                             return enemyType.Speed;
@@ -167,10 +167,10 @@ namespace DebugPanel {
                             enemyType.Speed = Mathf.Clamp(enemyType.Speed, 0.1F, 10F);
                         }
                     });
-                    num++;
+                    rowIndex++;
 
                     panel.EditStringValueRows.Add(new EditStringValueRow() {
-                        Index = num,
+                        Index = rowIndex,
                         Name = "Type" + enemyType.Id + " division",
                         Getter = () => string.Join(",", enemyType.Division.Select((t) => t.ToString()).ToArray()),
                         Setter = (str) => {
@@ -186,18 +186,18 @@ namespace DebugPanel {
                             enemyType.Division = division.ToArray();
                         }
                     });
-                    num++;
+                    rowIndex++;
 
                     panel.EditIntValueRows.Add(new EditValueRow<int>() {
-                        Index = num,
+                        Index = rowIndex,
                         Name = "Type" + enemyType.Id + " discarding",
                         Getter = () => enemyType.Discard ? 1 : 0,
                         Adder = (add) => {
                             enemyType.Discard = add;
                         }
                     });
-                    panel.Delimiters.Add(num);
-                    num++;
+                    panel.Delimiters.Add(rowIndex);
+                    rowIndex++;
                 }
             }
 
@@ -224,11 +224,11 @@ namespace DebugPanel {
                 Delimiters = new List<int>()
             };
 
-            var num = 1;
+            var rowIndex = 1;
             var level = Balance.GetLevel(PlayerData.LevelNumber > Balance.Levels.Length ? Balance.Levels.Length : PlayerData.LevelNumber);
             if (level != null) {
                 panel.EditIntValueRows.Add(new EditValueRow<int>() {
-                    Index = num,
+                    Index = rowIndex,
                     Name = "L" + level.Number + " enemies count",
                     Getter = () => {
                         return level.EnemyCount;
@@ -238,10 +238,10 @@ namespace DebugPanel {
                         level.EnemyCount = Mathf.Clamp(level.EnemyCount, 0, 100);
                     }
                 });
-                num++;
+                rowIndex++;
 
                 panel.EditFloatValueRows.Add(new EditValueRow<float>() {
-                    Index = num,
+                    Index = rowIndex,
                     Name = "L" + level.Number + " enemy time step",
                     Getter = () => {
                         return level.EnemyTimeStep;
@@ -251,10 +251,10 @@ namespace DebugPanel {
                         level.EnemyTimeStep = Mathf.Clamp(level.EnemyTimeStep, 0.1F, 100F);
                     }
                 });
-                num++;
+                rowIndex++;
 
                 panel.EditStringValueRows.Add(new EditStringValueRow() {
-                    Index = num,
+                    Index = rowIndex,
                     Name = "L" + level.Number + " enemy time step",
                     Getter = () => string.Join(",", level.EnemiesTypes.Select((t) => t.ToString()).ToArray()),
                     Setter = (str) => {
@@ -270,12 +270,12 @@ namespace DebugPanel {
                         level.EnemiesTypes = enemiesType.ToArray();
                     }
                 });
-                num++;
+                rowIndex++;
             }
 
             if (m_LUTs != null && m_LUTs.Count > 0) {
                 panel.ChooseValueRows.Add(new ChooseValueRow() {
-                    Index = num,
+                    Index = rowIndex,
                     Name = "LUT",
                     Getter = () => string.Format("{0}. {1}", PlayerData.LUTIndex, PlayerData.LUTIndex != 0 ? m_LUTs[PlayerData.LUTIndex - 1].name : "none"),
                     Chooser = (add) => {
