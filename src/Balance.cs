@@ -146,7 +146,7 @@ public static class Balance
 
     private static string GetJsonString(bool fromResources = false)
     {
-        string s = string.Empty;
+        string s;
         if (File.Exists(PathToBalance) && !fromResources)
             s = File.ReadAllText(PathToBalance, System.Text.Encoding.UTF8);
         else

@@ -61,7 +61,7 @@ public class Enemy : MonoBehaviour
         collider.enabled = true;
 
         transform.localScale = new Vector3(Type.Size, Type.Size, 1.0f);
-        spriteRenderer.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+        spriteRenderer.color = Color.white;
 
     
         animation.StartIdleAnimation();

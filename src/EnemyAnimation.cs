@@ -22,7 +22,7 @@ public class EnemyAnimation : MonoBehaviour
     public IEnumerator idleAnimation()
     {
         int index = 0;
-        m_SpriteRenderer.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+        m_SpriteRenderer.color = Color.white;
         while (true)
         {
             while (wound)
@@ -40,11 +40,11 @@ public class EnemyAnimation : MonoBehaviour
     public void StartWoundAnimation()
     {
          wound = true;
-         m_SpriteRenderer.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+         m_SpriteRenderer.color = Color.white;
 
         Sequence sequence = DOTween.Sequence();
         sequence.Append(DOTween.To(()=> m_SpriteRenderer.color, x=> m_SpriteRenderer.color = x, new Color(0.5f, 0, 0, 1), 0.2f));
-        sequence.Append(DOTween.To(() => m_SpriteRenderer.color, x => m_SpriteRenderer.color = x, new Color(1, 1, 1, 1), 0.2f));
+        sequence.Append(DOTween.To(() => m_SpriteRenderer.color, x => m_SpriteRenderer.color = x, Color.white, 0.2f));
         sequence.OnComplete(()=> {
             wound = false;
         });
@@ -54,8 +54,8 @@ public class EnemyAnimation : MonoBehaviour
     {
         StopCoroutine("idleAnimation");
         m_SpriteRenderer.sprite = m_SplashSprite;
-        m_SpriteRenderer.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-        DOTween.To(() => transform.localScale, x => transform.localScale = x, new Vector3(0.0f, 0.0f, 0.0f), 0.1f).From();
+        m_SpriteRenderer.color = Color.white;
+        DOTween.To(() => transform.localScale, x => transform.localScale = x, Vector3.zero, 0.1f).From();
         DOTween.ToAlpha(() => m_SpriteRenderer.color, x => m_SpriteRenderer.color = x, 0, 3.0f);
     }
 }

@@ -27,12 +27,12 @@ public class EnemyInfoDialog : Dialog
             {
                 sequence.Kill();
             }
-            m_Title.text = LocalizationManager.GetTranslation("enemyInfoTitle").Split(new char[] { ';' }).GetRandomOrDefault();
+            m_Title.text = LocalizationManager.GetTranslation("enemyInfoTitle").Split(';').GetRandomOrDefault();
             var enemyType = Balance.GetEnemyType(enemyTypeNumber);
             m_EnemyName.text = enemyType.TextInfo.Name;
             m_Text.text = enemyType.TextInfo.Text;
-            var hpCategories = LocalizationManager.GetTranslation("enemyInfoHP").Split(new char[] { ';' });
-            var speedCategories = LocalizationManager.GetTranslation("enemyInfoSpeed").Split(new char[] { ';' });
+            var hpCategories = LocalizationManager.GetTranslation("enemyInfoHP").Split(';');
+            var speedCategories = LocalizationManager.GetTranslation("enemyInfoSpeed").Split(';');
             m_SpeedAndHP.text = "(" + hpCategories[Mathf.Min(Balance.GetHPCategoryIndex(enemyType.HP), hpCategories.Length - 1)] + ", " + 
                 speedCategories[Mathf.Min(Balance.GetSpeedCategoryIndex(enemyType.Speed), speedCategories.Length - 1)] + ")";
             OpenDialog();

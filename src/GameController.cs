@@ -98,10 +98,9 @@ public class GameController : MonoBehaviour
 
     private Bounds getCameraBounds()
     {
-        var screenAspect = (float)Screen.width / (float)Screen.height;
+        var screenAspect = (float)Screen.width / Screen.height;
         float height = m_Camera.orthographicSize * 2;
-        var bounds = new Bounds(m_Camera.transform.position, new Vector3(height * screenAspect, height, 0));
-        return bounds;
+        return new Bounds(m_Camera.transform.position, new Vector3(height * screenAspect, height, 0));
     }
 
     private IEnumerator createEnemyCycle()

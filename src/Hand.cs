@@ -22,8 +22,8 @@ public class Hand : MonoBehaviour
     {
         m_Hand.SetAlpha(0);
         m_Ring.SetAlpha(0);
-        m_Hand.transform.localScale = new Vector3(1, 1, 1);
-        m_Ring.transform.localScale = new Vector3(1, 1, 1);
+        m_Hand.transform.localScale = Vector3.one;
+        m_Ring.transform.localScale = Vector3.one;
         Sequence ringSequence = DOTween.Sequence();
         ringSequence.Append(DOTween.To(() => m_Ring.color.a, x => m_Ring.SetAlpha(x), 1.0f, 0.1f));
         ringSequence.Append(DOTween.To(() => m_Ring.transform.localScale, t => m_Ring.transform.localScale = t, new Vector3(2.0f, 2.0f, 2.0f), 0.40f));
@@ -33,7 +33,7 @@ public class Hand : MonoBehaviour
         scaleSequence.Append(DOTween.To(() => m_Hand.transform.localScale, x => m_Hand.transform.localScale = x, new Vector3(0.7f, 0.7f, 0.7f), 0.2f));
         scaleSequence.AppendInterval(0.1f);
         scaleSequence.AppendCallback(tapAction);
-        scaleSequence.Append(DOTween.To(() => m_Hand.transform.localScale, x => m_Hand.transform.localScale = x, new Vector3(1.0f, 1.0f, 1.0f), 0.2f));
+        scaleSequence.Append(DOTween.To(() => m_Hand.transform.localScale, x => m_Hand.transform.localScale = x, Vector3.one, 0.2f));
 
         tapSequence = DOTween.Sequence();
         tapSequence.Append(DOTween.To(() => transform.position, x => transform.position = x, pressingPoint, 0.6f));
@@ -51,8 +51,8 @@ public class Hand : MonoBehaviour
     {
         m_Hand.SetAlpha(0);
         m_Ring.SetAlpha(0);
-        m_Hand.transform.localScale = new Vector3(1, 1, 1);
-        m_Ring.transform.localScale = new Vector3(1, 1, 1);
+        m_Hand.transform.localScale = Vector3.one;
+        m_Ring.transform.localScale = Vector3.one;
         transform.position = startPosition;
 
         Sequence ringSequence = DOTween.Sequence();
@@ -66,7 +66,7 @@ public class Hand : MonoBehaviour
         scaleSequence.AppendCallback(startHoldingAction);
         scaleSequence.AppendInterval(1.1f);
         scaleSequence.AppendCallback(endHoldingAction);
-        scaleSequence.Append(DOTween.To(() => m_Hand.transform.localScale, x => m_Hand.transform.localScale = x, new Vector3(1.0f, 1.0f, 1.0f), 0.2f));
+        scaleSequence.Append(DOTween.To(() => m_Hand.transform.localScale, x => m_Hand.transform.localScale = x, Vector3.one, 0.2f));
 
         tapAndHoldSequence = DOTween.Sequence();
         tapAndHoldSequence.Append(DOTween.To(() => transform.position, x => transform.position = x, pressingPoint, 0.6f));

@@ -11,7 +11,6 @@ public class LevelItem : MonoBehaviour
     [SerializeField]
     private Image m_Image, m_ImageDone, m_ImageCurrent, m_Arrow;
 
-    [SerializeField]
     public void Redraw(int number, bool animated = false)
     {
         Action redraw = () =>
@@ -68,8 +67,8 @@ public class LevelItem : MonoBehaviour
             }
             else
             {
-                m_ImageDone.color = new Color(1, 1, 1, 1f);
-                m_Arrow.color = new Color(1, 1, 1, 1f);
+                m_ImageDone.color = Color.white;
+                m_Arrow.color = Color.white;
                 var sequence = DOTween.Sequence();
                 sequence
                 .Append(m_Arrow.
@@ -104,8 +103,8 @@ public class LevelItem : MonoBehaviour
             }
             else
             {
-                m_ImageDone.color = new Color(1, 1, 1, 1f);
-                m_Arrow.color = new Color(1, 1, 1, 1f);
+                m_ImageDone.color = Color.white;
+                m_Arrow.color = Color.white;
                 m_ImageCurrent.
                 DOFade(0, 0.2f).
                 OnComplete(() =>

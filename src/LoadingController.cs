@@ -33,12 +33,12 @@ public class LoadingController : MonoBehaviour
         }
         else
             SceneManager.LoadScene("StartScene");
-        var doGet = string.Empty;
+        string url;
         if (IsDebugBuild)
-            doGet = m_BalanceServer + "/tapgun/balance_debug.json";
+            url = m_BalanceServer + "/tapgun/balance_debug.json";
         else
-            doGet = m_BalanceServer + "/tapgun/balance.json";
-        SingletonGameObject<RemoteDataGetter>.Instance.Get(doGet, 0,
+            url = m_BalanceServer + "/tapgun/balance.json";
+        SingletonGameObject<RemoteDataGetter>.Instance.Get(url, 0,
                                                             (hasConnection, answer, requestId) =>
                                                             {
                                                                 if (hasConnection && answer != string.Empty)

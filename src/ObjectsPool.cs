@@ -39,9 +39,7 @@ public class ObjectsPool : MonoBehaviour
 
     private Bullet createBullet()
     {
-        var bulletPref = Instantiate(m_Bullet);
-        var bullet = bulletPref.GetComponent<Bullet>();
-        return bullet;
+        return Instantiate(m_Bullet).GetComponent<Bullet>();
     }
 
     public void ReturnToPool(Bullet bullet)
@@ -80,11 +78,11 @@ public class ObjectsPool : MonoBehaviour
     private Enemy createEnemy(int typeNumber)
     {
         var type = Balance.GetEnemyType(typeNumber);
-        var enemyPref = Instantiate(m_Enemies[type.ViewId - 1]);
-        var enemyHealthBarPref = Instantiate(m_EnemyHealthBar, enemyPref.transform);
-        enemyHealthBarPref.transform.rotation = Quaternion.identity;
-        var enemy = enemyPref.AddComponent<Enemy>();
-        enemy.Create(type, enemyHealthBarPref.GetComponent<ProgressBar>());
+        var enemyObject = Instantiate(m_Enemies[type.ViewId - 1]);
+        var healthBarObject = Instantiate(m_EnemyHealthBar, enemyObject.transform);
+        healthBarObject.transform.rotation = Quaternion.identity;
+        var enemy = enemyObject.AddComponent<Enemy>();
+        enemy.Create(type, healthBarObject.GetComponent<ProgressBar>());
         return enemy;
     }
 

@@ -28,7 +28,7 @@ public class PhraseItem : PopUpTextItem
 
         var parRectMax = m_ParentRectTransform.position + new Vector3(m_ParentRectTransform.rect.max.x * m_ParentRectTransform.lossyScale.x, m_ParentRectTransform.rect.max.y * m_ParentRectTransform.lossyScale.y);
         var parRectMin = m_ParentRectTransform.position + new Vector3(m_ParentRectTransform.rect.min.x * m_ParentRectTransform.lossyScale.x, m_ParentRectTransform.rect.min.y * m_ParentRectTransform.lossyScale.y);
-        var difference = new Vector3(0, 0, 0);
+        var difference = Vector3.zero;
 
         if (rectMin.x < parRectMin.x)
         {

@@ -91,9 +91,7 @@ public class PlayScreen : MonoBehaviour
 
         m_Counter.gameObject.SetActive(true);
 
-        Sequence sequence;
-
-        sequence = DOTween.Sequence();
+        Sequence sequence = DOTween.Sequence();
 
         sequence
         .AppendCallback(() =>

@@ -28,10 +28,10 @@ public class PopUpDialog : Dialog
     {
         Sequence sequence = DOTween.Sequence();
         sequence.Append(DOTween.To(() => m_CanvasGroup.alpha,
-                                   x => m_CanvasGroup.alpha = x, 0, 0.5f)).OnComplete( new TweenCallback(delegate
+                                   x => m_CanvasGroup.alpha = x, 0, 0.5f)).OnComplete(() =>
         {
             gameObject.SetActive(false);
-        }));
+        });
 
     }
 }

@@ -8,7 +8,7 @@ public class RateUsDialog : PopUpDialog
 
     private void OnEnable()
     {
-        m_Info.text = LocalizationManager.GetTranslation("rateUsInfo").Split(new char[] { ';' }).GetRandomOrDefault();
+        m_Info.text = LocalizationManager.GetTranslation("rateUsInfo").Split(';').GetRandomOrDefault();
     }
 
     public void Rate()

@@ -98,8 +98,7 @@ public class StartScreen: MonoBehaviour
     public void Share()
     {
         ActionController.MenuShareClick();
-        string str = string.Empty;
-        str = LocalizationManager.GetTranslation("shareMessage_android", true, 0, true, false, null, null);
+        string str = LocalizationManager.GetTranslation("shareMessage_android");
         // "%1$s" and "%2$s" are 4-character placeholders; only the first occurrence of each is
         // replaced, by product name and package identifier.
         int index = str.IndexOf("%1$s");
@@ -112,7 +111,7 @@ public class StartScreen: MonoBehaviour
         {
             str = str.Remove(index, 4).Insert(index, Application.identifier);
         }
-        ShareAndroid.Share(LocalizationManager.GetTranslation("shareTitle", true, 0, true, false, null, null), str);
+        ShareAndroid.Share(LocalizationManager.GetTranslation("shareTitle"), str);
     }
 
     public void TermsOfServices()
@@ -131,7 +130,7 @@ public class StartScreen: MonoBehaviour
         // Already ad-free: tell the player instead of starting another purchase.
         if (PlayerData.IsPaid)
         {
-            PopUpText.Instance.Show(LocalizationManager.GetTranslation("alreadySet", true, 0, true, false, null, null), 100, 0);
+            PopUpText.Instance.Show(LocalizationManager.GetTranslation("alreadySet"), 100, 0);
             return;
         }
         IAPManager.Instance.BuyNoAds();
@@ -144,8 +143,7 @@ public class StartScreen: MonoBehaviour
 
     public void ChangeSound()
     {
-        bool isMusicOn = PlayerData.IsMusicOn;
-        isMusicOn = !isMusicOn;
+        bool isMusicOn = !PlayerData.IsMusicOn;
         ActionController.ChangeSoundsState(isMusicOn);
         PlayerData.IsMusicOn = isMusicOn;
 		m_Sound.sprite = isMusicOn ? m_SoundOn : m_SoundOff;
@@ -159,11 +157,11 @@ public class StartScreen: MonoBehaviour
     public void Stars()
     {
         // Each press starts from scale 1, shrinks to 0.9 in 0.1 s, then returns to 1 in 0.1 s.
-        m_Stars.localScale = new Vector3(1, 1, 1);
+        m_Stars.localScale = Vector3.one;
         var seq = DOTween.Sequence();
         seq.Append(DOTween.To(() => m_Stars.localScale, x => m_Stars.localScale = x, new Vector3(0.9f, 0.9f, 1f), 0.1f));
         seq.Append(DOTween.To(() => m_Stars.localScale, x => m_Stars.localScale = x, new Vector3(1f, 1f, 1), 0.1f));
-        PopUpText.Instance.Show(LocalizationManager.GetTranslation("useStars", true, 0, true, false, null, null), 100, 0);
+        PopUpText.Instance.Show(LocalizationManager.GetTranslation("useStars"), 100, 0);
     }
 
     #endregion
@@ -176,7 +174,7 @@ public class StartScreen: MonoBehaviour
     /// </summary>
     private void starsAnimation()
     {
-        m_Stars.localScale = new Vector3(1, 1, 1);
+        m_Stars.localScale = Vector3.one;
         var seq = DOTween.Sequence();
         seq.Append(DOTween.To(() => m_Stars.localScale, x => m_Stars.localScale = x, new Vector3(1.3f, 1.3f, 1f), 0.5f));
         seq.Append(DOTween.To(() => m_Stars.localScale, x => m_Stars.localScale = x, new Vector3(0.8f, 0.8f, 1f), 0.2f));

@@ -37,7 +37,7 @@ namespace DebugPanel {
                 Destroy(gameObject);
             } else {
                 m_DebugScreen.SetActive(false);
-                transform.localPosition = new Vector3();
+                transform.localPosition = Vector3.zero;
             }
         }
 

@@ -1,4 +1,3 @@
-using DebugPanel;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -104,7 +103,7 @@ namespace DebugPanel
             rowObject.transform.parent = parent;
             this.Invoke(() =>
             {
-                rowObject.transform.localScale = new Vector3(1, 1, 1);
+                rowObject.transform.localScale = Vector3.one;
                 var horizontalLayoutGroup = rowObject.AddComponent<HorizontalLayoutGroup>();
                 horizontalLayoutGroup.spacing = 100;
                 horizontalLayoutGroup.childControlHeight = false;
@@ -130,19 +129,19 @@ namespace DebugPanel
             rowObject.transform.parent = parent;
             this.Invoke(() =>
             {
-                rowObject.transform.localScale = new Vector3(1, 1, 1);
+                rowObject.transform.localScale = Vector3.one;
                 var horizontalLayoutGroup = rowObject.AddComponent<HorizontalLayoutGroup>();
                 horizontalLayoutGroup.spacing = 100;
                 horizontalLayoutGroup.childControlHeight = false;
                 horizontalLayoutGroup.childControlWidth = true;
-                var nameText = createText(editValueRow.Name, rowObject.transform);
+                createText(editValueRow.Name, rowObject.transform);
                 var valueText = createText(editValueRow.Getter().ToString(), rowObject.transform);
-                var buttonAdd = createButton("+", () =>
+                createButton("+", () =>
                 {
                     editValueRow.Adder(true);
                     valueText.text = editValueRow.Getter().ToString();
                 }, rowObject.transform);
-                var buttonRemove = createButton("-", () =>
+                createButton("-", () =>
                 {
                     editValueRow.Adder(false);
                     valueText.text = editValueRow.Getter().ToString();
@@ -156,14 +155,14 @@ namespace DebugPanel
             rowObject.transform.parent = parent;
             this.Invoke(() =>
             {
-                rowObject.transform.localScale = new Vector3(1, 1, 1);
+                rowObject.transform.localScale = Vector3.one;
                 var horizontalLayoutGroup = rowObject.AddComponent<HorizontalLayoutGroup>();
                 horizontalLayoutGroup.spacing = 100;
                 horizontalLayoutGroup.childControlHeight = false;
                 horizontalLayoutGroup.childControlWidth = true;
-                var nameText = createText(editValueRow.Name, rowObject.transform);
+                createText(editValueRow.Name, rowObject.transform);
                 var valueText = createInputField(editValueRow.Getter(), rowObject.transform);
-                var buttonSave = createButton("Save", () =>
+                createButton("Save", () =>
                 {
                     editValueRow.Setter(valueText.text);
                 }, rowObject.transform);
@@ -176,19 +175,19 @@ namespace DebugPanel
             rowObject.transform.parent = parent;
             this.Invoke(() =>
             {
-                rowObject.transform.localScale = new Vector3(1, 1, 1);
+                rowObject.transform.localScale = Vector3.one;
                 var horizontalLayoutGroup = rowObject.AddComponent<HorizontalLayoutGroup>();
                 horizontalLayoutGroup.spacing = 100;
                 horizontalLayoutGroup.childControlHeight = false;
                 horizontalLayoutGroup.childControlWidth = true;
-                var nameText = createText(chooseValueRow.Name, rowObject.transform);
+                createText(chooseValueRow.Name, rowObject.transform);
                 var valueText = createText(chooseValueRow.Getter(), rowObject.transform);
-                var buttonLeft = createButton("<", () =>
+                createButton("<", () =>
                 {
                     chooseValueRow.Chooser(-1);
                     valueText.text = chooseValueRow.Getter();
                 }, rowObject.transform);
-                var buttonRight = createButton(">", () =>
+                createButton(">", () =>
                 {
                     chooseValueRow.Chooser(1);
                     valueText.text = chooseValueRow.Getter();
