@@ -232,7 +232,7 @@ public class StartScreen: MonoBehaviour
                 redrawLevels(currentLevel, false);
                 // Draws the state before the advance. The delayed calls then mark the previous
                 // item done and the new one current.
-                setLevelsState((((currentLevel - 1) % 5) - 1));
+                setLevelsState(currentLevelIndex - 1);
                 this.Invoke(() => m_LevelItems[currentLevelIndex - 1].SetDone(true, true), 0.5f);
                 this.Invoke(() => m_LevelItems[currentLevelIndex].SetCurrent(true, true), 1.5f);
             }
